@@ -538,8 +538,9 @@ namespace KNmPacesBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Each call creates a fresh channel. The previous one is replaced without being closed
-            // or aborted.
+            // Each call creates a fresh channel. The previous one is closed, or aborted if faulted,
+            // first.
+            Dispose();
             com = new ServiceWrapper<IKNmPacesWCF>(valueA, valueB).Channel;
         }
 
