@@ -41,8 +41,8 @@ namespace KNmPacesBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
 
         #region OLEDB/ASP/IAppServer Members
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
@@ -525,7 +525,7 @@ namespace KNmPacesBD
         /// </summary>
         private void InicializaServer()
         {
-                Set_Appserver(g_valueA, g_valueB);
+                Set_Appserver(g_host, g_port);
                 // A result of 1 means the replayed login was refused, so the retried call is
                 // abandoned with the service's error text.
                 if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -534,14 +534,14 @@ namespace KNmPacesBD
 
           #region IKNmPacesBD Members
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Each call creates a fresh channel. The previous one is closed, or aborted if faulted,
             // first.
             Dispose();
-            com = new ServiceWrapper<IKNmPacesWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmPacesWCF>(host, port).Channel;
         }
 
        
