@@ -1,11 +1,8 @@
 using System;
-using System.Windows.Forms;
-using Microsoft.SqlServer.Server;
 using System.Runtime.InteropServices;
 using Midas;
 using System.ServiceModel;
 
-using System.ServiceModel.Description;
 using KNmPacesBD.ServiceReference;
 using KactusDiscovery;
 
