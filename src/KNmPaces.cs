@@ -277,10 +277,9 @@ namespace KNmPacesBD
                 // Kept before the call so a later reconnect can replay this login, even if this
                 // attempt fails.
                 g_data_in = p_data_in;
-                object[] t_data_in = (object[])p_data_in;
                 object[] t_data_out;
 
-                int retorno = com.ProgramLogin(t_data_in,out t_data_out,out p_txtError);
+                int retorno = com.ProgramLogin((object[])p_data_in,out t_data_out,out p_txtError);
                 p_data_out = t_data_out;
 
                 return retorno;
@@ -397,9 +396,8 @@ namespace KNmPacesBD
         {
             try
             {
-                object[] t_Programa = (object[])pArrPrograma;
                 object[] t_dat_out;
-                com.BuscarPathProgramaArreglo(t_Programa, pStParams, pStTipUsua, pStCodUsua, out t_dat_out);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out t_dat_out);
                 pDataOUT = t_dat_out;
             }
             catch (FaultException ex)
@@ -424,9 +422,7 @@ namespace KNmPacesBD
         {
             try
             {
-                object[] t_dataIn = (object[])pDataIN;
-                int retorno = com.GenerarRMT(t_dataIn);
-                return retorno;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -450,8 +446,7 @@ namespace KNmPacesBD
         {
             try
             {
-                object[] t_dataIn = (object[])pDataIN;
-                com.AsignaEmpresa(t_dataIn);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -475,9 +470,8 @@ namespace KNmPacesBD
         {
             try
             {
-                object[] t_dataIn = (object[])pDataIN;
                 object[] t_dataOut;
-                int retorno = com.EjecutarSQL(t_dataIn,out t_dataOut, out pStError);
+                int retorno = com.EjecutarSQL((object[])pDataIN,out t_dataOut, out pStError);
                 pDataOUT = t_dataOut;
                 return retorno;
             }
@@ -487,22 +481,19 @@ namespace KNmPacesBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // The input is cast again because variables declared in the try are out of scope
-                // in catch. The SQL may run twice if the first request reached the server before
-                // the connection dropped.
+                // The SQL may run twice if the first request reached the server before the
+                // connection dropped.
                 InicializaServer();
-                object[] t_dataIn = (object[])pDataIN;
                 object[] t_dataOut;
-                int retorno = com.EjecutarSQL(t_dataIn, out t_dataOut, out pStError);
+                int retorno = com.EjecutarSQL((object[])pDataIN, out t_dataOut, out pStError);
                 pDataOUT = t_dataOut;
                 return retorno;
             }
             catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                object[] t_dataIn = (object[])pDataIN;
                 object[] t_dataOut;
-                int retorno = com.EjecutarSQL(t_dataIn, out t_dataOut, out pStError);
+                int retorno = com.EjecutarSQL((object[])pDataIN, out t_dataOut, out pStError);
                 pDataOUT = t_dataOut;
                 return retorno;
             }
