@@ -262,7 +262,7 @@ namespace KNmPacesBD
         }
         #endregion
 
-        #region IKNmPacesBD Members
+        #region IKNmPaces Members
 
 
         /// <summary>
@@ -520,7 +520,7 @@ namespace KNmPacesBD
                     throw new System.Runtime.InteropServices.COMException(g_Txterror);
         }
 
-          #region IKNmPacesBD Members
+          #region IKNmPaces Members
 
         public void Set_Appserver(string host, string port)
         {
